@@ -89,7 +89,7 @@ public class MainMenu : MonoBehaviour
 		// fail with a null reference if it is absent.
 		if(!PlayerPrefs.GetString(Constants.MUSIC).Equals ("ON"))
 		{
-			GameObject bgSound = GameObject.Find ("BgSound") as GameObject ; 
+			GameObject bgSound = GameObject.Find ("BgSound") ; 
 			bgSound.GetComponent<AudioSource>().mute = true ;
 		}
 
@@ -181,14 +181,14 @@ public class MainMenu : MonoBehaviour
 					{
 						musicOnOff = musicOff ;
 						PlayerPrefs.SetString(Constants.MUSIC,"OFF") ;
-						GameObject bgSound = GameObject.Find ("BgSound") as GameObject ; 
+						GameObject bgSound = GameObject.Find ("BgSound") ; 
 						bgSound.GetComponent<AudioSource>().mute = true ;
 					}
 					else
 					{
 						musicOnOff = musicOn ;
 						PlayerPrefs.SetString(Constants.MUSIC,"ON") ;
-						GameObject bgSound = GameObject.Find ("BgSound") as GameObject ; 
+						GameObject bgSound = GameObject.Find ("BgSound") ; 
 						bgSound.GetComponent<AudioSource>().mute = false ;
 					}
 				}
