@@ -151,7 +151,7 @@ public class MainMenu : MonoBehaviour
 				groupWidth =Mathf.Lerp(groupWidth, targetWidth,Time.deltaTime*1);
 
 				Rect grpPosNSize = new Rect(Screen.width*.075f ,Screen.height * 0.025f ,groupWidth ,Screen.height * 0.125f);
-				GUI.BeginGroup(new Rect(grpPosNSize));
+				GUI.BeginGroup(grpPosNSize);
 				GUI.DrawTexture(new Rect(0 , 0 ,grpPosNSize.width ,grpPosNSize.height ), settingBg);
 
 				// Coordinates inside the group are relative to its origin, so buttons beyond the

@@ -117,7 +117,6 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
 		public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		public override string ToString() => $"{x:0.#} {y:0.#} {width:0.#} {height:0.#}";
 	}
